@@ -168,6 +168,12 @@ public class Trump : MonoBehaviour
         float x_input = 0f;
         float y_input = 0f;
 
+        if (headOnFire) {
+            headSpriteRenderer.sprite = headOnFireSprite;
+            curHeadOnFireDelay -= Time.deltaTime;
+            headSpriteRenderer.color = Color.Lerp(burnedHeadColor, origHeadColor, curHeadOnFireDelay / headOnFireDelay);
+        }
+
         // t only ever rises, so falling back down never restores the easy values. Past the target
         // height t goes above 1 and Lerp clamps it, which keeps the hard values.
         if (difficultyLerp) {
@@ -323,7 +329,7 @@ public class Trump : MonoBehaviour
 
     public void SetHeadOnFire() {
         headOnFire = true;
-        // Saves the head tint before burning. The fields set here are only read outside this code.
+        // Saves the head tint before burning; UpdateFrame shows the fire and darkens the head.
         origHeadColor = headSpriteRenderer.color;
         curHeadOnFireDelay = headOnFireDelay;
     }
@@ -331,6 +337,7 @@ public class Trump : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other) {
         switch (other.gameObject.tag) {
             case "Floor":
+                HitFloor();
                 break;
             case "Trampoline":
                 // Shares the cooldown with the fallback check in UpdateFrame so a single landing

@@ -1,0 +1,5 @@
+public enum BounceType
+{
+    Feet,
+    SketchyFeet
+}

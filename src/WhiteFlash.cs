@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// GameManager finds this script in the level; nothing calls it.
+public class WhiteFlash : MonoBehaviour
+{
+}
