@@ -66,8 +66,8 @@ namespace UnityEngine
             var camera = Camera.main;
             if (camera != null) {
                 var c = camera.backgroundColor;
-                text.AppendLine(Format("camera {0:0.##} {1:0.##} size {2:0.##} background {3:0.##} {4:0.##} {5:0.##}",
-                    camera.transform.position.x, camera.transform.position.y, camera.orthographicSize, c.r, c.g, c.b));
+                text.AppendLine(Format("camera {0:0.##} {1:0.##} size {2:0.##} background {3:0.##} {4:0.##} {5:0.##} volume {6:0.##}",
+                    camera.transform.position.x, camera.transform.position.y, camera.orthographicSize, c.r, c.g, c.b, AudioListener.volume));
             }
             foreach (var gameObject in Live()) {
                 var sprite = gameObject.GetComponent<SpriteRenderer>();
