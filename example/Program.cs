@@ -18,7 +18,7 @@ public static class Program
         Run(Console.In.ReadToEnd().Split('\n'));
     }
 
-    // The pref and friend lines apply before the first frame; the rest play in order.
+    // The pref, friend and advert lines apply before the first frame; the rest play in order.
     public static void Run(IEnumerable<string> script)
     {
         var lines = script.Select(line => line.Trim()).Where(line => line.Length > 0).ToList();
@@ -33,7 +33,7 @@ public static class Program
         Console.WriteLine(Engine.Describe());
     }
 
-    static bool IsSetup(string line) => line.StartsWith("pref ") || line.StartsWith("friend ");
+    static bool IsSetup(string line) => line.StartsWith("pref ") || line.StartsWith("friend ") || line == "advert";
 
     public static void Play(string line)
     {
@@ -66,6 +66,13 @@ public static class Program
                 break;
             case "friend":
                 GameCenterPluginManager.friends.Add(new GameCenterPluginManager.FriendScore(words[1], int.Parse(words[2])));
+                break;
+            case "advert":
+                SupersonicManager.interstitialLoaded = true;
+                break;
+            case "fire":
+                // The head's burning is started from outside these files; this does that caller's part.
+                UnityEngine.Object.FindObjectOfType<Trump>().SetHeadOnFire();
                 break;
             case "show":
                 Console.WriteLine(Engine.Describe());

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// The advert service: no advert is ever loaded unless a test marks one as loaded.
+// The advert service: no advert is ever loaded unless a test or the example's `advert` line marks one as loaded.
 public class SupersonicManager : MonoBehaviour
 {
     public static bool interstitialLoaded;
