@@ -73,9 +73,10 @@ public class Trumpoline : MonoBehaviour
         }
 
         bool generateTriangles = false;
-        // Triangles are built only once, on the first update. Their winding is chosen by the sign
-        // of curHeight at that moment, so the faces stay visible to a 2D camera.
-        if (mesh.GetIndices(0).Length == 0) {
+        // Triangles are built on the first update and rebuilt whenever curHeight changes sign. Their
+        // winding is chosen by that sign, so the faces stay visible to a 2D camera; the first index
+        // is 0 only when they were built for a negative height.
+        if (mesh.GetIndices(0).Length == 0 || (indices[0] == 0) != (curHeight < 0)) {
             generateTriangles = true;
         }
 

@@ -63,7 +63,17 @@ public class RoundTests
         Assert.Equal(11f + 3.3f * 2, trump.verticalVelocity, 0);
         Assert.True(Object.FindObjectOfType<Trumpoline>().GetComponent<AudioSource>().isPlaying);
         Play("wait 0.05");
-        Assert.NotEqual(-0.25f, Object.FindObjectOfType<Trumpoline>().curHeight);
+        var trampoline = Object.FindObjectOfType<Trumpoline>();
+        Assert.NotEqual(-0.25f, trampoline.curHeight);
+        // Above its rest line too, the strip's triangles still wind clockwise, facing the camera.
+        Until(() => trampoline.curHeight > 0f, 1);
+        var mesh = trampoline.GetComponent<MeshFilter>().mesh;
+        var corners = mesh.GetIndices(0).Select(index => mesh.vertices[index]).ToArray();
+        for (int i = 0; i < corners.Length; i += 3)
+        {
+            Vector3 a = corners[i + 1] - corners[i], b = corners[i + 2] - corners[i];
+            Assert.True(a.x * b.y - a.y * b.x <= 0f);
+        }
         Assert.NotEqual(0f, Camera.main.transform.position.x);
         Assert.True(Object.FindObjectOfType<SpeedSwoosh>().GetComponent<SpriteRenderer>().color.a > 0.5f);
         Play("wait 1");
