@@ -127,8 +127,7 @@ public class Trumpoline : MonoBehaviour
             // resting height as t rises, so the motion decays. LerpUnclamped lets the sine push
             // the height past the stretch limits.
             float t = 1f - (curTimeBouncing / timeBouncing);
-            float f = maxFrequency;
-            curHeight = Mathf.LerpUnclamped(minStretchHeight, maxStretchHeight, Mathf.Sin(t * f + Mathf.PI * 1.75f));
+            curHeight = Mathf.LerpUnclamped(minStretchHeight, maxStretchHeight, Mathf.Sin(t * maxFrequency + Mathf.PI * 1.75f));
             curHeight = Mathf.Lerp(curHeight, height, t);
             UpdateMesh();
             curTimeBouncing -= Time.deltaTime;
