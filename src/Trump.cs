@@ -728,8 +728,8 @@ public class Trump : MonoBehaviour
     }
 
     void Explode() {
-        foreach (var limb in ragdolljoints) {
-            limb.enabled = false;
+        foreach (var joint in ragdolljoints) {
+            joint.enabled = false;
         }
 
         foreach (var limb in limbColliders) {
