@@ -1486,35 +1486,35 @@ public class GameManager : MonoBehaviour {
 		pickupObstacleArrayToCollect[pickupID].SetActive(false);
 		pickupObstacleArrayEquipped[pickupID].SetActive(true);
 
-		if(pickupID == 0) {
+		if(pickupID == (int)PickupObstacles.MEXICAN_HAT) {
 			gameCenterPluginManagerScript.AchievementMexicanSuccess();
 		}
 
-		if(pickupID == 3){
+		if(pickupID == (int)PickupObstacles.COWBOY_HAT){
 			gameCenterPluginManagerScript.AchievementCowboySuccess();
-			pickupObstacleArrayEquipped[0].SetActive(false);
-			pickupObstacleArrayEquipped[1].SetActive(false);
-			pickupObstacleArrayEquipped[2].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.MEXICAN_HAT].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.MARACCA_LHS].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.MARACCA_RHS].SetActive(false);
 		}
 
-		if(pickupID == 6){
+		if(pickupID == (int)PickupObstacles.BUILDERS_HAT){
 			gameCenterPluginManagerScript.AchievementWallSuccess();
-			pickupObstacleArrayEquipped[3].SetActive(false);
-			pickupObstacleArrayEquipped[4].SetActive(false);
-			pickupObstacleArrayEquipped[5].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.COWBOY_HAT].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.COWBOY_LHS].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.COWBOY_RHS].SetActive(false);
 		}
 
-		if(pickupID == 9){
+		if(pickupID == (int)PickupObstacles.SPACE_HELMET){
 			gameCenterPluginManagerScript.AchievementSpaceSuccess();
-			pickupObstacleArrayEquipped[6].SetActive(false);
-			pickupObstacleArrayEquipped[7].SetActive(false);
-			pickupObstacleArrayEquipped[8].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.BUILDERS_HAT].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.BRICK_LHS].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.BRICK_RHS].SetActive(false);
 		}
 
-		if(pickupID == 12){
+		if(pickupID == (int)PickupObstacles.RAINBOW_LHS){
 			gameCenterPluginManagerScript.AchievementRainbowSuccess();
-			pickupObstacleArrayEquipped[10].SetActive(false);
-			pickupObstacleArrayEquipped[11].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.USA_FLAG_LHS].SetActive(false);
+			pickupObstacleArrayEquipped[(int)PickupObstacles.USA_FLAG_RHS].SetActive(false);
 		}
 		
 		if(!pickupSounds[pickupID].isPlaying){
