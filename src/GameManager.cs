@@ -353,13 +353,13 @@ public class GameManager : MonoBehaviour {
 			NotificationManager.ClearNotifications();
 		}
 
-		var hours = 1 * 60 * 60 * 24; // 1 day
+		var day = 1 * 60 * 60 * 24; // 1 day
 
-		NotificationManager.SetNotification(hours , "Continue your campaign, Make America great again... again!");     
-		NotificationManager.SetNotification(hours * 5, "The Trumpoline is getting rusty! Come on and play!");
-		NotificationManager.SetNotification(hours *7, "Haven't seen you in a while. Your country needs you..ish!");
-		NotificationManager.SetNotification(hours * 30, "Feeling politically charged? Come on back, ya hear?!");
-		NotificationManager.SetNotification(hours * 150, "Well the election is probably over by now... but care to play?");
+		NotificationManager.SetNotification(day , "Continue your campaign, Make America great again... again!");     
+		NotificationManager.SetNotification(day * 5, "The Trumpoline is getting rusty! Come on and play!");
+		NotificationManager.SetNotification(day *7, "Haven't seen you in a while. Your country needs you..ish!");
+		NotificationManager.SetNotification(day * 30, "Feeling politically charged? Come on back, ya hear?!");
+		NotificationManager.SetNotification(day * 150, "Well the election is probably over by now... but care to play?");
 		
 		supersonicManager.Initilise();
 
@@ -512,12 +512,12 @@ public class GameManager : MonoBehaviour {
 
 	void InitialiseGame ()
 	{
-		Vector3 cornerBottomRight = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth, mainCamera.pixelHeight, 0.0f));
-		Vector3 cornerBottomLeft = mainCamera.ScreenToWorldPoint(new Vector3(0, mainCamera.pixelHeight, 0.0f));
+		Vector3 cornerTopRight = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth, mainCamera.pixelHeight, 0.0f));
+		Vector3 cornerTopLeft = mainCamera.ScreenToWorldPoint(new Vector3(0, mainCamera.pixelHeight, 0.0f));
 		Vector3 cornerMiddleCenter = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth*0.5f, mainCamera.pixelHeight*0.8f, 0.0f));
 		Vector3 cornerHalfCenter = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth*0.5f, mainCamera.pixelHeight*0.85f, 0.0f));
 
-		bounceText.transform.position = new Vector3(cornerBottomLeft.x, cornerBottomLeft.y, bounceText.transform.position.z);
+		bounceText.transform.position = new Vector3(cornerTopLeft.x, cornerTopLeft.y, bounceText.transform.position.z);
 
 		endMessageActivePosition = new Vector3(cornerMiddleCenter.x, cornerMiddleCenter.y, endMessage.transform.position.z);
 		endMessageInactivePosition = new Vector3(cornerMiddleCenter.x, cornerMiddleCenter.y + 1.0f, endMessage.transform.position.z);
