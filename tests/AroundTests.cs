@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Level;
 
-// Jobs 13 to 21: what sits around the round.
+// What sits around the round.
 public class AroundTests
 {
     // The x and y of the object on screen that shows the given text.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Level;
 
-// Jobs 1 to 12, 22 and 23: the title screen and the round.
+// The title screen and the round.
 public class RoundTests
 {
     [Fact]
